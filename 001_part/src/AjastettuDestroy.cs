@@ -1,0 +1,35 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class AjastettuDestroy : MonoBehaviour
+{
+	public float timeOut;
+
+	public bool detachChildren;
+
+	public AjastettuDestroy()
+	{
+		timeOut = 1f;
+		detachChildren = false;
+	}
+
+	public void Awake()
+	{
+		// Scheduled once, so changing timeOut after Awake has no effect.
+		Invoke("DestroyNow", timeOut);
+	}
+
+	public void DestroyNow()
+	{
+		if (detachChildren)
+		{
+			// Children detached here survive the destroy.
+			base.transform.DetachChildren();
+		}
+		UnityEngine.Object.DestroyObject(base.gameObject);
+	}
+
+	public void Main()
+	{}
+}

@@ -1,0 +1,22 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class LookAt : MonoBehaviour
+{
+	public Transform target;
+
+	public object tempo1;
+
+	public LookAt()
+	{}
+
+	public void Update()
+	{
+		// Each frame stores a boxed int 2 in tempo1. Rotation is never changed here.
+		tempo1 = 2;
+	}
+
+	public void Main()
+	{}
+}

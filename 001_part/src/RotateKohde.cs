@@ -1,0 +1,18 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class RotateKohde : MonoBehaviour
+{
+	public RotateKohde()
+	{}
+
+	public void Update()
+	{
+		// Turns 60 degrees per second about local up, one full turn every 6 seconds.
+		transform.Rotate(Vector3.up * 60 * Time.deltaTime);
+	}
+
+	public void Main()
+	{}
+}

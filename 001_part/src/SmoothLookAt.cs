@@ -1,0 +1,20 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class SmoothLookAt : MonoBehaviour
+{
+	/// <summary>
+	/// Slot filled in the inspector. Update has an empty body.
+	/// </summary>
+	public GameObject myGameObject;
+
+	public SmoothLookAt()
+	{}
+
+	public void Update()
+	{}
+
+	public void Main()
+	{}
+}

@@ -1,0 +1,126 @@
+using UnityEngine;
+using System.Collections;
+
+public class drWallet : IdrData {
+	private int _id;
+	private int _balance;
+	
+	public drWallet(int id, int balance) {
+		this.id = id;
+		this.balance = balance;
+	}
+	
+	/*******************************
+     *		  BRIDGE FUNCTIONS
+     *******************************/
+	
+	public int id {
+		get{return _id;}
+		private set{_id = value;}
+	}
+	
+	public int balance {
+		get{return _balance;}
+		set{_balance = value;}
+	}
+	
+	/*******************************
+     *		PUBLIC FUNCTIONS
+     *******************************/
+	
+	public Coroutine Debit(int amount) {
+		return drClient.Util.StartCoroutine(DebitCoroutine(amount));
+	}
+	
+	/// <summary>
+	/// A fresh token is generated before each call and sent with it.
+	/// </summary>
+	private IEnumerator DebitCoroutine(int amount) {
+		yield return drClient.Token.Generate();
+		
+		drWWW wallet = new drWWW(drAPI.Call["Debit"]);
+		wallet.Add("_token", drClient.Token.GetToken());
+		wallet.Add("amount", amount);
+		wallet.Add("walletId", this.id);
+		
+		yield return wallet.Fetch();
+		
+		if(wallet.isSuccess) {
+			// The server's balance is only logged; the local balance is changed by the amount
+			// instead, so the two can drift.
+			int newBalance = System.Convert.ToInt32(wallet.result);
+			
+			// Debit subtracts locally: 100 debited 30 gives 70.
+			UpdateBalance(amount * -1);
+			
+			drClient.Log("New Balance: " + newBalance + ". (Debited " + amount + " to wallet " + this.id + ")");
+		} 
+	}
+	
+	public Coroutine Credit(int amount) {
+		return drClient.Util.StartCoroutine(CreditCoroutine(amount));	
+	}
+	
+	private IEnumerator CreditCoroutine(int amount) {
+		yield return drClient.Token.Generate();
+		
+		drWWW wallet = new drWWW(drAPI.Call["Credit"]);
+		wallet.Add("_token", drClient.Token.GetToken());
+		wallet.Add("amount", amount);
+		wallet.Add("walletId", this.id);
+		
+		yield return wallet.Fetch();
+				
+		if(wallet.isSuccess) {
+			int newBalance = System.Convert.ToInt32(wallet.result);
+			
+			UpdateBalance(amount);
+			
+			drClient.Log("New Balance: " + newBalance + ". (Credited " + amount + " to wallet " + this.id + ")");
+		} 
+	}
+	
+	public Coroutine Transfer(int amount, int toUserId) {
+		return drClient.Util.StartCoroutine(TransferCoroutine(amount, toUserId));
+	}
+	
+	/// <summary>
+	/// The amount goes to toUserId, and only the sender's wallet is reduced here.
+	/// </summary>
+	private IEnumerator TransferCoroutine(int amount, int toUserId) {
+		yield return drClient.Token.Generate();
+		
+		drWWW wallet = new drWWW(drAPI.Call["Transfer"]);
+		wallet.Add("_token", drClient.Token.GetToken());
+		wallet.Add("amount", amount);
+		wallet.Add("toUserId", toUserId);
+		wallet.Add("walletId", this.id);
+
+		yield return wallet.Fetch();
+		
+		if(wallet.isSuccess) {
+			int newBalance = System.Convert.ToInt32(wallet.result);
+			
+			// Reduces the wallet held by the wallet registry with this id, which need not be this
+			// object.
+			drClient.Wallet.GetWallet(this.id).UpdateBalance(amount * -1);
+			
+			drClient.Log("New Balance: " + newBalance + ". (Transferred " + amount + " to wallet " + this.id + ")");
+		}
+	}
+	
+	/*******************************
+     *		PRIVATE FUNCTIONS
+     *******************************/
+    
+	private void UpdateBalance(int modifier) {
+		balance += modifier;
+	}
+	
+	public bool Equals(drWallet wallet) {
+		if(wallet == null)
+			return false;
+		
+		return (wallet.id == this.id);
+	}
+}
