@@ -322,7 +322,7 @@ public class Tuhoaminenjafragmentit : MonoBehaviour
 		v.x = v.x / 17;
 		if (v.y < 0) v.y += 1;
 		build45.rigidbody.AddForce(v * force);
-		build25.rigidbody.AddForce(-250*1, 0, 100*1);
+		build45.rigidbody.AddForce(-250*1, 0, 100*1);
 
 		var build46 = Instantiate(pfFragment, gameObject.transform.position + new Vector3(0, 0, 0), Random.rotation) as Transform;
 		v = Random.onUnitSphere;
