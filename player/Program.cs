@@ -9,7 +9,7 @@ public static class Program
     public static void Main()
     {
         Debug.output = line => Console.WriteLine("log: " + line);
-        Scene.Build();
+        Scene.Build(true);
         Host.Frame();
         Print();
         string line;

@@ -1,12 +1,13 @@
 // The scene that the Unity editor would have saved, built in code with blank placeholders for the
 // art: a camera, the object with StartAll and its prefabs (level, cannon, ghost, ball, fragment,
-// blast). The player and the tests both build it here.
+// blast), and the services client with the settings that the server stand-in's seed expects. The
+// player and the tests both build it here.
 using UnityEngine;
 
 public static class Scene
 {
     /// <summary>Empties the engine and builds the game's scene; returns the StartAll component.</summary>
-    public static StartAll Build()
+    public static StartAll Build(bool withClient)
     {
         Host.Reset();
 
@@ -66,7 +67,28 @@ public static class Scene
         foreach (var field in typeof(StartAll).GetFields())
             if (field.Name.StartsWith("pfLevel") && int.Parse(field.Name.Substring(7)) <= StartAll.LevelCount)
                 field.SetValue(startAll, level.transform);
+        if (withClient) Client();
         return startAll;
+    }
+
+    /// <summary>
+    /// The services client as the editor runs it: the game's version id and secret key, and the
+    /// stack user whose session the editor fetches.
+    /// </summary>
+    public static drClient Client()
+    {
+        Application.platform = RuntimePlatform.WindowsEditor;
+        GameObject go = new GameObject("drClient");
+        go.SetActive(false);
+        drClient client = go.AddComponent<drClient>();
+        client._versionId = 1001;
+        client._secretKey = "cannon-secret";
+        client._stackUsername = "tester";
+        client._stackPassword = "cannon-pass";
+        client._verboseOutputInConsole = true;
+        client._verboseOutputInDebugLog = true;
+        go.SetActive(true);
+        return client;
     }
 
     static void Trigger(GameObject go, float radius)

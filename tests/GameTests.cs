@@ -13,7 +13,7 @@ public class GameTests
     {
         StartAll.LevelNo = 1; StartAll.oldLevelNo = 1; StartAll.PELIAIKA = 30; StartAll.PISTEET = 0; StartAll.Running = 0;
         CannonControll.CannonPower = 0;
-        startAll = Scene.Build();
+        startAll = Scene.Build(false);
         Host.Frame();
     }
 

@@ -384,4 +384,33 @@ public class drClient : MonoBehaviour
     {
         drClient.Console.Log(message);
     }
+
+    /// <summary>
+    /// 	Calls to the web API that hand the decoded answer to a callback; a failed call hands on a table with an "error" key.
+    /// </summary>
+    public static class API
+    {
+        public static class Wallet
+        {
+            public static Coroutine Info(int walletId, Action<Hashtable> callback)
+            {
+                return drClient.Util.StartCoroutine(InfoCoroutine(walletId, callback));
+            }
+
+            private static IEnumerator InfoCoroutine(int walletId, Action<Hashtable> callback)
+            {
+                drWWW www = new drWWW(drAPI.Call["FetchBalance"]);
+                www.Add("walletId", walletId);
+                yield return www.Fetch();
+
+                Hashtable response = www.hashtable;
+                if (!www.isSuccess || response == null)
+                {
+                    response = new Hashtable();
+                    response["error"] = "Wallet " + walletId + " could not be fetched.";
+                }
+                callback(response);
+            }
+        }
+    }
 }

@@ -118,4 +118,24 @@ public class drDataStore : MonoBehaviour {
 		drClient.Console.DeprecationWarning("drDataStore.LoadById", "drDataStore.Load");
 		yield return StartCoroutine(Load(userId));
 	}
+
+	/// <summary>
+	/// Counts the web requests in flight; drClient.Start waits for none to be left, failed ones
+	/// included, before the client is ready.
+	/// </summary>
+	public class drWebRequestRoutines {
+		private static int running;
+
+		public static bool isReady {
+			get { return running == 0; }
+		}
+
+		public static void Begin() {
+			running++;
+		}
+
+		public static void End() {
+			running--;
+		}
+	}
 }

@@ -5,6 +5,11 @@ public class drWallet : IdrData {
 	private int _id;
 	private int _balance;
 	
+	public drWallet(Hashtable wallet) : this(
+		int.Parse(wallet["walletId"].ToString()),
+		int.Parse(wallet["balance"].ToString())
+	) {}
+	
 	public drWallet(int id, int balance) {
 		this.id = id;
 		this.balance = balance;

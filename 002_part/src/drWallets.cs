@@ -24,7 +24,7 @@ public class drWallets : MonoBehaviour {
 	/// </summary>
 	/// <returns>This method returns "a Coroutine", which is a type that allows Unity to access the async nature of these methods.</returns>
 	public IEnumerator FetchWallet(int walletId) {
-		drClient.API.Wallet.Info(walletId, delegate(Hashtable response) {
+		yield return drClient.API.Wallet.Info(walletId, delegate(Hashtable response) {
 			// A response carrying an "error" key is ignored: the cache is left untouched and
 			// nothing is reported to the caller.
 			if(!response.ContainsKey("error")) {

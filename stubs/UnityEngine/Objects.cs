@@ -50,7 +50,7 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
         internal bool prefab;
         public string tag = "Untagged";
-        public bool active = true;
+        internal bool _active = true;
         public Transform transform { get; private set; }
         public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
 
@@ -65,7 +65,16 @@ namespace UnityEngine
         }
 
         /// <summary>In the scene: not destroyed, active, and not part of a prefab.</summary>
-        internal bool live { get { return !destroyed && active && !transform.root.gameObject.prefab; } }
+        internal bool live { get { return !destroyed && _active && !transform.root.gameObject.prefab; } }
+
+        public bool active { get { return _active; } set { SetActive(value); } }
+
+        /// <summary>An object made inactive wakes its components (Awake) when it is made active.</summary>
+        public void SetActive(bool value)
+        {
+            _active = value;
+            if (live) foreach (Component c in components.ToArray()) if (!c.awake) Host.Awaken(c);
+        }
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
         public Component AddComponent(Type type)
@@ -98,6 +107,7 @@ namespace UnityEngine
     public class Component : Object
     {
         GameObject owner;
+        internal bool awake;
         internal void Attach(GameObject go) { owner = go; }
         public GameObject gameObject { get { return owner; } }
         public Transform transform { get { return owner.transform; } }
@@ -305,6 +315,7 @@ namespace UnityEngine
 
         internal static void Awaken(Component c)
         {
+            c.awake = true;
             unstarted.Add(c);
             Call(c, "Awake");
         }
@@ -393,7 +404,7 @@ namespace UnityEngine
         {
             GameObject copy = new GameObject(source.name + (parent == null ? "(Clone)" : ""));
             copy.tag = source.tag;
-            copy.active = source.active;
+            copy._active = source._active;
             map[source] = copy;
             map[source.transform] = copy.transform;
             if (parent != null) copy.transform.parent = parent;

@@ -1,0 +1,6 @@
+/// <summary>
+/// A window that drGUIs draws over the dimmed screen.
+/// </summary>
+public interface IdrGUI {
+	void OnGUI();
+}
