@@ -1,5 +1,6 @@
-// The services client's example: a scene with a drClient and a game script that, once the client is
-// ready, uses each module and prints what the call left behind, then shows two windows.
+// The services client's example: the player's drClient (with the settings that the server stand-in's
+// seed expects) and a game script that, once the client is ready, uses each module and prints what
+// the call left behind, then shows two windows.
 using System;
 using System.Collections;
 using UnityEngine;
@@ -9,16 +10,7 @@ public static class Program
     public static void Main()
     {
         Debug.output = line => Console.WriteLine("  log: " + line);
-        Application.platform = RuntimePlatform.WindowsEditor;
-        GameObject client = new GameObject("drClient");
-        client.SetActive(false);
-        drClient settings = client.AddComponent<drClient>();
-        settings._versionId = 1001;
-        settings._secretKey = "cannon-secret";
-        settings._stackUsername = "tester";
-        settings._stackPassword = "cannon-pass";
-        settings._verboseOutputInDebugLog = true;
-        client.SetActive(true);
+        Scene.Client();
         new GameObject("Example").AddComponent<ExampleGame>();
         while (!ExampleGame.done && Time.time < 60f) Host.Frame();
     }
@@ -80,6 +72,9 @@ public class ExampleGame : MonoBehaviour
         drClient.Gui.DisplayStores(wallet, store);
         yield return new WaitForSeconds(0.5f);
         PrintScreen();
+        GUI.Press("Buy");
+        yield return new WaitForSeconds(0.1f);
+        Console.WriteLine("After Buy in the store window: " + wallet.balance);
         done = true;
     }
 

@@ -51,7 +51,7 @@ public static class Scene
         GameObject floor = Child(level, "Floor", new Vector3(0f, -1.25f, 0f));
         floor.tag = "Wall";
         floor.AddComponent<BoxCollider>().size = new Vector3(10f, 0.5f, 400f);
-        Vector3[] targets = { new Vector3(0f, 1.5f, 8f), new Vector3(0f, 3f, 11f), new Vector3(0f, 0.5f, 14f) };
+        Vector3[] targets = { new Vector3(0f, 4.15f, 7.3f), new Vector3(0f, 2.15f, 12.3f), new Vector3(0f, 0.15f, 16.3f) };
         for (int i = 0; i < targets.Length; i++)
         {
             GameObject target = Child(level, "Kohde" + (i + 1), targets[i]);

@@ -58,7 +58,7 @@ public class GameTests
         Assert.Equal(1, Count("CannonTag"));
         Assert.Equal(3, Count("Kohde"));
         Assert.Equal(GameObject.Find("CannonSpawn").transform.position, GameObject.FindWithTag("CannonTag").transform.position);
-        Assert.Equal(2, Host.Scene().Count(o => o.name == "Ghost(Clone)") + 1);
+        Assert.Single(Host.Scene(), o => o.name == "Ghost(Clone)");
         Assert.Equal(27, StartAll.PELIAIKA);
         Assert.Contains("TIME       27", GUI.shown);
     }
