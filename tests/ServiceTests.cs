@@ -33,6 +33,16 @@ public class ServiceTests : ClientHelper
     }
 
     [Fact]
+    public void StartWithoutSecretKeyReportsItAndIsReadyWhenRequestsFail()
+    {
+        drClient.secretKey = "";
+        Ready();
+        Assert.True(Logged("Secret key has not been set."));
+        Assert.True(Logged("Unknown versionId or secretKey"));
+        Assert.Null(drClient.User.localUser);
+    }
+
+    [Fact]
     public void UsersFriendsAndImagesAreFetched()
     {
         Ready();

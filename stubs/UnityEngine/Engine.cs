@@ -10,7 +10,7 @@ namespace UnityEngine
         public static float time;
         public static float deltaTime;
         public static float timeScale = 1f;
-        public static float fixedDeltaTime = 0.02f;
+        internal const float fixedDeltaTime = 0.02f;
     }
 
     public static class Screen
@@ -51,7 +51,6 @@ namespace UnityEngine
         public static float GetAxis(string axisName) { return axes.TryGetValue(axisName, out float v) ? v : 0f; }
         public static bool GetButton(string buttonName) { return buttons.Contains(buttonName); }
         public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
-        public static bool GetMouseButton(int button) { return button == 0 && mouseHeld; }
         public static bool GetMouseButtonDown(int button) { return button == 0 && mouseDown; }
         public static bool GetMouseButtonUp(int button) { return button == 0 && mouseUp; }
     }
@@ -64,7 +63,6 @@ namespace UnityEngine
         public static Action<string> output = line => Console.WriteLine(line);
         public static void Log(object message) { output(message == null ? "Null" : message.ToString()); }
         public static void LogError(object message) { output("Error: " + message); }
-        public static void LogWarning(object message) { output("Warning: " + message); }
         public static void DrawLine(Vector3 start, Vector3 end) { }
     }
 

@@ -11,9 +11,7 @@ namespace UnityEngine
 
     public class Texture2D : Texture
     {
-        public int width, height;
-        internal byte[] bytes;
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
+        public Texture2D(int width, int height) { }
         public void SetPixel(int x, int y, Color color) { }
         public void Apply() { }
     }
@@ -115,7 +113,6 @@ namespace UnityEngine
         }
 
         public static void Label(Rect position, string text) { Show(text); }
-        public static void Box(Rect position, string text) { Show("<" + text + ">"); }
         public static void Box(Rect position, Texture image) { }
         public static bool Button(Rect position, string text) { return Clicked(text); }
         public static bool Button(Rect position, string text, GUIStyle style) { return Clicked(text); }

@@ -25,7 +25,6 @@ namespace UnityEngine
         public override int GetHashCode() { return base.GetHashCode(); }
         public override string ToString() { return name; }
 
-        public static Object Instantiate(Object original) { return Host.Clone(original, null, null); }
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Host.Clone(original, position, rotation); }
         public static void Destroy(Object obj) { Host.Destroy(obj); }
         public static void DestroyObject(Object obj) { Host.Destroy(obj); }
@@ -54,7 +53,6 @@ namespace UnityEngine
         public Transform transform { get; private set; }
         public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name)
         {
             this.name = name;
@@ -66,8 +64,6 @@ namespace UnityEngine
 
         /// <summary>In the scene: not destroyed, active, and not part of a prefab.</summary>
         internal bool live { get { return !destroyed && _active && !transform.root.gameObject.prefab; } }
-
-        public bool active { get { return _active; } set { SetActive(value); } }
 
         /// <summary>An object made inactive wakes its components (Awake) when it is made active.</summary>
         public void SetActive(bool value)
@@ -112,7 +108,6 @@ namespace UnityEngine
         public GameObject gameObject { get { return owner; } }
         public Transform transform { get { return owner.transform; } }
         public Rigidbody rigidbody { get { return owner.GetComponent<Rigidbody>(); } }
-        public string tag { get { return owner.tag; } set { owner.tag = value; } }
         public Component GetComponent(Type type) { return owner.GetComponent(type); }
         public T GetComponent<T>() where T : Component { return owner.GetComponent<T>(); }
         public T[] GetComponents<T>() where T : Component { return owner.GetComponents<T>(); }
@@ -150,8 +145,6 @@ namespace UnityEngine
             }
         }
         public Transform root { get { return _parent == null ? this : _parent.root; } }
-        public int childCount { get { return children.Count; } }
-        public Transform GetChild(int index) { return children[index]; }
 
         public Vector3 position
         {
@@ -163,7 +156,7 @@ namespace UnityEngine
             get { return _parent == null ? localRotation : _parent.rotation * localRotation; }
             set { localRotation = _parent == null ? value : Quaternion.Inverse(_parent.rotation) * value; }
         }
-        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
+        public Vector3 eulerAngles { get { return rotation.eulerAngles; } }
         public Vector3 forward { get { return rotation * Vector3.forward; } }
 
         public void Rotate(Vector3 eulerAngles) { localRotation = localRotation * Quaternion.Euler(eulerAngles); }
@@ -383,13 +376,13 @@ namespace UnityEngine
         }
 
         /// <summary>Instantiate: clones the hierarchy, fields copied and references into the original pointed into the clone.</summary>
-        internal static Object Clone(Object original, Vector3? position, Quaternion? rotation)
+        internal static Object Clone(Object original, Vector3 position, Quaternion rotation)
         {
             GameObject source = original is Component oc ? oc.gameObject : (GameObject)original;
             var map = new Dictionary<Object, Object>();
             GameObject copy = CloneTree(source, null, map);
-            if (position.HasValue) copy.transform.position = position.Value;
-            if (rotation.HasValue) copy.transform.rotation = rotation.Value;
+            copy.transform.position = position;
+            copy.transform.rotation = rotation;
             foreach (Object made in map.Values)
                 if (made is Component c && !(c is Transform))
                     foreach (FieldInfo f in Fields(c.GetType()))

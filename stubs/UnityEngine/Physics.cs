@@ -9,9 +9,7 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public Vector3 velocity;
-        public float mass = 1f;
         public bool useGravity = true;
-        public bool isKinematic;
         public bool freezeRotation;
         internal Vector3 force;
 
@@ -124,7 +122,7 @@ namespace UnityEngine
 
     public static class Physics
     {
-        public static Vector3 gravity = new Vector3(0, -9.81f, 0);
+        static readonly Vector3 gravity = new Vector3(0, -9.81f, 0);
         static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
         internal static void Reset() { touching.Clear(); }
@@ -140,8 +138,8 @@ namespace UnityEngine
             foreach (GameObject go in Host.Live())
             {
                 Rigidbody body = go.GetComponent<Rigidbody>();
-                if (body == null || body.isKinematic) { if (body != null) body.force = Vector3.zero; continue; }
-                body.velocity += (body.force / body.mass + (body.useGravity ? gravity : Vector3.zero)) * dt;
+                if (body == null) continue;
+                body.velocity += (body.force + (body.useGravity ? gravity : Vector3.zero)) * dt;
                 body.force = Vector3.zero;
                 body.transform.position += body.velocity * dt;
             }

@@ -1,5 +1,5 @@
 // Stand-in for Unity's WWW: a real HTTP request through .NET's HttpClient, made at once so that runs
-// repeat. HttpClient follows the http_proxy setting.
+// repeat; a texture is a blank placeholder. HttpClient follows the http_proxy setting.
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
@@ -17,18 +17,15 @@ namespace UnityEngine
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(20) };
 
-        public readonly string url;
         public string error { get; private set; }
         public byte[] bytes { get; private set; }
         public string text { get { return bytes == null ? "" : System.Text.Encoding.UTF8.GetString(bytes); } }
         public string data { get { return text; } }
-        public bool isDone { get { return true; } }
-        public Texture2D texture { get { return new Texture2D(1, 1) { bytes = bytes }; } }
+        public Texture2D texture { get { return new Texture2D(1, 1); } }
 
         public WWW(string url) : this(url, (WWWForm)null) { }
         public WWW(string url, WWWForm form)
         {
-            this.url = url;
             var request = new HttpRequestMessage(form == null ? HttpMethod.Get : HttpMethod.Post, url);
             if (form != null) request.Content = new FormUrlEncodedContent(form.fields);
             try
