@@ -144,7 +144,7 @@ public class ServiceTests : ClientHelper
         wallet.balance = 0;
         Run(drClient.Wallet.FetchWallet(1));
         Assert.Equal(100, drClient.Wallet.GetWallet(1).balance);
-        Assert.Equal(4, logs.Count(l => l.Contains("Generated a transaction token")) + 1);
+        Assert.Equal(3, logs.Count(l => l.Contains("Generated a transaction token")));
     }
 
     [Fact]
