@@ -27,6 +27,7 @@ public abstract class ClientHelper : IDisposable
         Debug.output = logs.Add;
         drClient.isReady = false;
         drUtil.session = "";
+        drClient.appPlatform = "solvobex";
         Host.Reset();
         client = Scene.Client();
     }

@@ -165,6 +165,14 @@ public class GameTests
         Press("NEXT LEVEL");
         Assert.Equal(2, StartAll.LevelNo);
         Assert.Equal(3, Count("Kohde"));
+
+        Object.Destroy(Target("Kohde1")); Object.Destroy(Target("Kohde2"));
+        Host.Frame();
+        Transform ball = (Transform)Object.Instantiate(GameObject.FindWithTag("CannonTag").GetComponent<CannonControll>().pfCannonBall,
+            Target("Kohde3").transform.position, Quaternion.identity);
+        ball.rigidbody.useGravity = false;
+        Host.Frame();
+        Assert.Equal(6, StartAll.PeliTila);
     }
 
     [Fact]

@@ -43,12 +43,24 @@ public class ServiceTests : ClientHelper
     }
 
     [Fact]
+    public void WebPlayerPlatformIsReadFromThePageAddress()
+    {
+        Application.platform = RuntimePlatform.WindowsWebPlayer;
+        Application.srcValue = "http://games.example/cannon?platform=facebook&ref=menu";
+        client.fetchLocalUserOnStart = false;
+        Ready();
+        Assert.Equal(drClient.Platform.WebSupported, drClient.platform);
+        Assert.Equal("facebook", drClient.appPlatform);
+    }
+
+    [Fact]
     public void UsersFriendsAndImagesAreFetched()
     {
+        client.fetchLocalUserOnStart = false;
         Ready();
+        Run(drClient.User.FetchAllFriends());
         Run(drClient.User.FetchUser(2));
         Run(drClient.User.FetchAppFriends());
-        Run(drClient.User.FetchAllFriends());
         Run(drClient.User.FetchImage(2));
         drUser me = drClient.User.localUser;
         Assert.Equal(new[] { 2 }, me.appFriends.Select(u => u.id));
@@ -129,6 +141,12 @@ public class ServiceTests : ClientHelper
         Run(drClient.Leaderboard.PostScore(9, 10));
         Assert.Null(drClient.Leaderboard.GetLeaderboard(9));
         Assert.True(Logged("Unknown leaderboard 9"));
+
+        API info = drAPI.Call["FetchLeaderboardInfo"];
+        drAPI.Call["FetchLeaderboardInfo"] = new API("leaderboard/gone/", 1, info.controller, info.function, info.method, info.type);
+        try { Run(drClient.Leaderboard.FetchEntries(1, 10)); }
+        finally { drAPI.Call["FetchLeaderboardInfo"] = info; }
+        Assert.Null(drClient.Leaderboard.GetLeaderboard(1));
     }
 
     [Fact]
@@ -154,6 +172,11 @@ public class ServiceTests : ClientHelper
         Run(drClient.Wallet.Debit(1, 500));
         Assert.Equal(100, drClient.Wallet.GetWallet(1).balance);
         Assert.True(Logged("Insufficient funds"));
+
+        Run(drClient.Wallet.Credit(9, 5));
+        Run(drClient.Wallet.Debit(9, 5));
+        Assert.True(Logged("Wallet 9 could not be fetched"));
+        Assert.False(Logged("NullReferenceException"));
     }
 
     [Fact]

@@ -15,6 +15,9 @@ public class FragHit : MonoBehaviour
 		// This runs for any trigger contact, not only targets.
 		if (hit.gameObject.tag == "Kohde")
 		{
+			// Untagged at once: the destroyed target stays until the end of the frame, and the
+			// lookup below must not find it.
+			hit.gameObject.tag = "Untagged";
 			UnityEngine.Object.DestroyObject(hit.gameObject);
 		}
 		if (hit.gameObject.tag == "Wall")

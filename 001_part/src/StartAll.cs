@@ -49,7 +49,7 @@ public class StartAll : MonoBehaviour
 	/// Last level reachable through progression and key lookup. It must not exceed the length of
 	/// avaimet minus one, or the key lookup and label would index past the array.
 	/// </summary>
-	public static int LevelCount = 26;
+	public static int LevelCount = 28;
 
 	/// <summary>
 	/// 0 means the level still has to be spawned once PeliTila is 1, and 1 means it has been
@@ -323,8 +323,8 @@ public class StartAll : MonoBehaviour
 				textFieldString = GUI.TextField(new Rect(Screen.width / 2 - 20, Screen.height / 2 - 20, 100, 20), textFieldString);
 				// This is re-evaluated on every GUI pass, so the shown level follows the text as
 				// it is typed. A key with no match falls back to level 1. A later match overrides
-				// an earlier one. Only indices 0..LevelCount are checked, so with LevelCount 26,
-				// entries from index 27 on never match. Matching index 0 gives LevelNo 0.
+				// an earlier one. Only indices 0..LevelCount are checked, so with LevelCount 28,
+				// entries from index 29 on never match. Matching index 0 gives LevelNo 0.
 				LevelNo = 1;
 				for (int i = 0; i < LevelCount + 1; i++)
 				{

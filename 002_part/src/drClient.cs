@@ -202,7 +202,7 @@ public class drClient : MonoBehaviour
             }
 
             // terminate the process if we don't have a user.
-            if (User.localUser == null) yield break;
+            if (User.localUser == null) { drClient.failedToInitialize = true; yield break; }
 
             if (getLocalUserImage)
             {
@@ -347,7 +347,7 @@ public class drClient : MonoBehaviour
             {
                 startIndex += platformString.Length;
 
-                string platformNameTemp = url.Substring(startIndex);
+                string platformNameTemp = url.Substring(startIndex).Split('&')[0];
                 if (platformNameTemp.Length > 0)
                 {
                     appPlatform = platformNameTemp;

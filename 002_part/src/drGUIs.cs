@@ -15,7 +15,7 @@ public class drGUIs : MonoBehaviour {
 
     private IdrGUI guiToDisplay; //Currently displayed IGUI
     private drFader fader = new drFader(fadeDuration, 0.0f, faderMax); //Fader that is affecting the screen-dimmer
-    private Texture2D fadeTexture = new Texture2D(1, 1); //Texture that is used to draw the dimmed screen; will drawn black and alpha is modified
+    private Texture2D fadeTexture; //Texture that is used to draw the dimmed screen; will drawn black and alpha is modified
 
     //--------------------------INTERFACE PROPERTIES-------------------------
 
@@ -35,6 +35,7 @@ public class drGUIs : MonoBehaviour {
 
     private void Start() {
         //Set up screen dimming texture
+        fadeTexture = new Texture2D(1, 1);
         fadeTexture.SetPixel(0, 0, Color.black);
         // Apply uploads the SetPixel change; without it the texture would not be drawn black.
         fadeTexture.Apply();

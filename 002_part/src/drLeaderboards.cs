@@ -195,13 +195,13 @@ public class drLeaderboards : MonoBehaviour
     private IEnumerator CacheEntriesCoroutine(ArrayList result, int leaderboardId)
     {
         // Entries can only be attached to a cached leaderboard, so its info is fetched first and
-        // caching is then retried.
+        // caching is then retried once it is cached.
         drLeaderboard l = GetLeaderboard(leaderboardId);
         if (l == null)
         {
             drClient.Log("Fetching information for leaderboard " + leaderboardId);
             yield return StartCoroutine(FetchLeaderboard(leaderboardId));
-            yield return CacheEntries(result, leaderboardId);
+            if (GetLeaderboard(leaderboardId) != null) yield return CacheEntries(result, leaderboardId);
             yield break;
         }
         

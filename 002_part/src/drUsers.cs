@@ -90,6 +90,11 @@ public class drUsers : MonoBehaviour
 	/// </summary>
 	public IEnumerator FetchAllFriends()
 	{
+		if (localUser == null)
+		{
+			yield return StartCoroutine(FetchUser());
+		}
+
 		drWWW www = new drWWW(drAPI.Call["FetchAllFriends"]);
 		www.Add("platform", drClient.appPlatform);
 		yield return www.Fetch();

@@ -51,12 +51,10 @@ public class drWallet : IdrData {
 		yield return wallet.Fetch();
 		
 		if(wallet.isSuccess) {
-			// The server's balance is only logged; the local balance is changed by the amount
-			// instead, so the two can drift.
+			// The local balance takes the server's.
 			int newBalance = System.Convert.ToInt32(wallet.result);
 			
-			// Debit subtracts locally: 100 debited 30 gives 70.
-			UpdateBalance(amount * -1);
+			balance = newBalance;
 			
 			drClient.Log("New Balance: " + newBalance + ". (Debited " + amount + " to wallet " + this.id + ")");
 		} 
@@ -79,7 +77,7 @@ public class drWallet : IdrData {
 		if(wallet.isSuccess) {
 			int newBalance = System.Convert.ToInt32(wallet.result);
 			
-			UpdateBalance(amount);
+			balance = newBalance;
 			
 			drClient.Log("New Balance: " + newBalance + ". (Credited " + amount + " to wallet " + this.id + ")");
 		} 
@@ -106,9 +104,9 @@ public class drWallet : IdrData {
 		if(wallet.isSuccess) {
 			int newBalance = System.Convert.ToInt32(wallet.result);
 			
-			// Reduces the wallet held by the wallet registry with this id, which need not be this
+			// Sets the wallet held by the wallet registry with this id, which need not be this
 			// object.
-			drClient.Wallet.GetWallet(this.id).UpdateBalance(amount * -1);
+			drClient.Wallet.GetWallet(this.id).balance = newBalance;
 			
 			drClient.Log("New Balance: " + newBalance + ". (Transferred " + amount + " to wallet " + this.id + ")");
 		}

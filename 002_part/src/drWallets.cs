@@ -25,8 +25,7 @@ public class drWallets : MonoBehaviour {
 	/// <returns>This method returns "a Coroutine", which is a type that allows Unity to access the async nature of these methods.</returns>
 	public IEnumerator FetchWallet(int walletId) {
 		yield return drClient.API.Wallet.Info(walletId, delegate(Hashtable response) {
-			// A response carrying an "error" key is ignored: the cache is left untouched and
-			// nothing is reported to the caller.
+			// A response carrying an "error" key leaves the cache untouched and is logged.
 			if(!response.ContainsKey("error")) {
 
 				// A cached wallet keeps its object and only has its balance refreshed, so
@@ -40,6 +39,8 @@ public class drWallets : MonoBehaviour {
 					wallet = new drWallet(response);
 					wallets.Add(wallet);
 				}
+			} else {
+				drClient.Log("Error: drWallets.FetchWallet(): " + response["error"]);
 			}
 		});
 
@@ -60,6 +61,7 @@ public class drWallets : MonoBehaviour {
 
 		// Looks the wallet up again because FetchWallet may have added a new object to the list.
 		wallet = GetWallet(walletId);
+		if (wallet == null) yield break;
 
 		yield return wallet.Debit(amount);
 	}
@@ -78,6 +80,7 @@ public class drWallets : MonoBehaviour {
 
 		if (wallet == null) {
 			Debug.Log ("ee");
+			yield break;
 		}
 
 		yield return wallet.Credit(amount);
@@ -94,6 +97,7 @@ public class drWallets : MonoBehaviour {
 			yield return StartCoroutine(FetchWallet(walletId));
 
 		wallet = GetWallet(walletId);
+		if (wallet == null) yield break;
 
 		yield return wallet.Transfer(amount, toUserId);
 	}

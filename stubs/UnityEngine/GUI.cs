@@ -11,7 +11,10 @@ namespace UnityEngine
 
     public class Texture2D : Texture
     {
-        public Texture2D(int width, int height) { }
+        public Texture2D(int width, int height)
+        {
+            if (Host.constructing) throw new InvalidOperationException("Texture2D can't be made in a MonoBehaviour constructor or field initializer");
+        }
         public void SetPixel(int x, int y, Color color) { }
         public void Apply() { }
     }

@@ -77,7 +77,7 @@ namespace UnityEngine
         {
             foreach (RequireComponent need in type.GetCustomAttributes(typeof(RequireComponent), true))
                 if (GetComponent(need.m_Type0) == null) AddComponent(need.m_Type0);
-            Component c = (Component)Activator.CreateInstance(type);
+            Component c = Host.Create(type);
             c.Attach(this);
             components.Add(c);
             if (live) Host.Awaken(c);
@@ -306,6 +306,16 @@ namespace UnityEngine
             return found;
         }
 
+        internal static bool constructing;
+
+        /// <summary>Makes a component; as in Unity, its constructor and field initializers may make no texture.</summary>
+        internal static Component Create(Type type)
+        {
+            constructing = true;
+            try { return (Component)Activator.CreateInstance(type); }
+            finally { constructing = false; }
+        }
+
         internal static void Awaken(Component c)
         {
             c.awake = true;
@@ -407,7 +417,7 @@ namespace UnityEngine
             foreach (Component c in source.components)
             {
                 if (c is Transform || c.destroyed) continue;
-                Component made = (Component)Activator.CreateInstance(c.GetType());
+                Component made = Host.Create(c.GetType());
                 made.Attach(copy);
                 foreach (FieldInfo f in Fields(c.GetType())) f.SetValue(made, f.GetValue(c));
                 made.name = c.name;
