@@ -24,7 +24,7 @@ public class ExampleGame : MonoBehaviour
     {
         while (!drClient.isReady) yield return null;
         drUser me = drClient.User.localUser;
-        if (me == null) { Console.WriteLine("No local user: is the server stand-in running and http_proxy set?"); done = true; yield break; }
+        if (me == null) { Console.WriteLine("No local user: is the server stand-in running, and https_proxy and SSL_CERT_FILE set?"); done = true; yield break; }
         Console.WriteLine("Local user: " + me.name + " (" + me.id + ")");
 
         yield return StartCoroutine(drClient.Leaderboard.PostScore(1, 420, 3));

@@ -9,12 +9,17 @@ using Xunit;
 
 /// <summary>
 /// A fresh server stand-in on a free loopback port for each test, the client reaching it through
-/// the proxy setting, and the player's drClient started until it is ready.
+/// the proxy setting and trusting its certificate (test.runsettings names the file written here), and the
+/// player's drClient started until it is ready.
 /// </summary>
 public abstract class ClientHelper : IDisposable
 {
     static readonly WebProxy proxy = new WebProxy();
-    static ClientHelper() { HttpClient.DefaultProxy = proxy; }
+    static ClientHelper()
+    {
+        HttpClient.DefaultProxy = proxy;
+        File.WriteAllText(Path.Combine(AppContext.BaseDirectory, "api.example.pem"), Server.CertificatePem);
+    }
 
     protected readonly Server server = new Server(Path.Combine(AppContext.BaseDirectory, "seed.json"));
     protected readonly List<string> logs = new List<string>();

@@ -11,7 +11,7 @@ using drRoutines = drDataStore.drWebRequestRoutines;
 
 public class drClient : MonoBehaviour
 {
-    public const string apiUrl = "http://api.example/api/";
+    public const string apiUrl = "https://api.example/api/";
     private const int userFetchAttempts = 10;
 
     public int _versionId;
@@ -264,7 +264,7 @@ public class drClient : MonoBehaviour
     {
         bool error = false;
 
-        WWW www = new WWW("http://api.example/api/ip/resolve/hostname/masterserver.example");
+        WWW www = new WWW("https://api.example/api/ip/resolve/hostname/masterserver.example");
 
         yield return www;
         if (www.error != null)
@@ -277,7 +277,7 @@ public class drClient : MonoBehaviour
             this.masterServerIP = www.data;
         }
 
-        www = new WWW("http://api.example/api/ip/resolve/hostname/facilitator.example");
+        www = new WWW("https://api.example/api/ip/resolve/hostname/facilitator.example");
 
         yield return www;
         if (www.error != null)
@@ -290,7 +290,7 @@ public class drClient : MonoBehaviour
             this.natFacilitatorIP = www.data;
         }
 
-        www = new WWW("http://api.example/api/ip/resolve/hostname/connectiontester.example");
+        www = new WWW("https://api.example/api/ip/resolve/hostname/connectiontester.example");
 
         yield return www;
         if (www.error != null)

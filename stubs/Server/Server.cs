@@ -2,13 +2,19 @@
 // A small HTTP program on 127.0.0.1 that answers the calls the client makes (the drAPI table's
 // paths, the master-server name look-ups, and the pictures its records name, as a blank image).
 // Its state lives in memory, seeded from seed.json beside it, and every answer is computed from
-// that state. The client's address is fixed, so it reaches this program through http_proxy.
+// that state. The client's address is fixed, so it reaches this program through https_proxy: each
+// request comes through a CONNECT tunnel inside TLS, with a certificate for api.example made at
+// start and written beside the program, which the client trusts through SSL_CERT_FILE.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Net.Security;
 using System.Net.Sockets;
+using System.Security.Authentication;
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Text.Json.Nodes;
 using System.Threading;
@@ -21,6 +27,8 @@ public class Server
 
     static readonly byte[] BlankPng = Convert.FromBase64String(
         "iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNkYPhfDwAChwGA60e6kgAAAABJRU5ErkJggg==");
+
+    static readonly X509Certificate2 certificate = MakeCertificate();
 
     readonly JsonObject state;
     readonly Dictionary<string, Session> sessions = new Dictionary<string, Session>();
@@ -39,7 +47,9 @@ public class Server
     {
         Server server = new Server(Path.Combine(AppContext.BaseDirectory, "seed.json"));
         server.Start(args.Length > 0 ? int.Parse(args[0]) : 0);
-        Console.WriteLine("Services server stand-in listening on http://127.0.0.1:" + server.Port + "/");
+        string certificateFile = Path.Combine(AppContext.BaseDirectory, "api.example.pem");
+        File.WriteAllText(certificateFile, CertificatePem);
+        Console.WriteLine("Services server stand-in listening on http://127.0.0.1:" + server.Port + "/, certificate in " + certificateFile);
         Thread.Sleep(Timeout.Infinite);
     }
 
@@ -54,6 +64,18 @@ public class Server
 
     public void Stop() { listener.Stop(); }
 
+    /// <summary>The certificate shown for api.example, as PEM, for the client's SSL_CERT_FILE.</summary>
+    public static string CertificatePem { get { return certificate.ExportCertificatePem(); } }
+
+    static X509Certificate2 MakeCertificate()
+    {
+        CertificateRequest request = new CertificateRequest("CN=api.example", ECDsa.Create(ECCurve.NamedCurves.nistP256), HashAlgorithmName.SHA256);
+        SubjectAlternativeNameBuilder names = new SubjectAlternativeNameBuilder();
+        names.AddDnsName("api.example");
+        request.CertificateExtensions.Add(names.Build());
+        return request.CreateSelfSigned(DateTimeOffset.UtcNow.AddDays(-1), DateTimeOffset.UtcNow.AddYears(1));
+    }
+
     void Accept()
     {
         while (true)
@@ -66,12 +88,13 @@ public class Server
             {
                 try { Serve(client.GetStream()); }
                 catch (IOException) { }
+                catch (AuthenticationException) { }
             }
         }
     }
 
-    /// <summary>Reads one request (the target may be a proxy's absolute address) and answers it.</summary>
-    void Serve(NetworkStream stream)
+    /// <summary>Reads one request (the target may be a proxy's absolute address) and answers it; a CONNECT opens TLS and serves the request inside.</summary>
+    void Serve(Stream stream)
     {
         StreamReader reader = new StreamReader(stream, Encoding.ASCII);
         string[] requestLine = (reader.ReadLine() ?? "").Split(' ');
@@ -82,6 +105,17 @@ public class Server
             if (header.StartsWith("Content-Length:", StringComparison.OrdinalIgnoreCase)) length = int.Parse(header.Substring(15).Trim());
         char[] body = new char[length];
         for (int read = 0; read < length;) read += reader.Read(body, read, length - read);
+        if (requestLine[0] == "CONNECT")
+        {
+            byte[] established = Encoding.ASCII.GetBytes("HTTP/1.1 200 Connection established\r\n\r\n");
+            stream.Write(established, 0, established.Length);
+            using (SslStream tls = new SslStream(stream))
+            {
+                tls.AuthenticateAsServer(certificate);
+                Serve(tls);
+            }
+            return;
+        }
 
         Uri target = new Uri(new Uri("http://127.0.0.1/"), requestLine[1]);
         Dictionary<string, string> fields = Fields(target.Query.TrimStart('?'));
@@ -92,7 +126,8 @@ public class Server
         byte[] content;
         lock (state)
         {
-            try { content = Handle(target.AbsolutePath, fields, ref type); }
+            // Only requests inside TLS are served, as by an https-only service; plain HTTP gets Not Found.
+            try { content = stream is SslStream ? Handle(target.AbsolutePath, fields, ref type) : null; }
             catch (KeyNotFoundException) { content = null; }
             catch (Exception e) { status = 500; type = "text/plain"; content = Encoding.UTF8.GetBytes(e.Message); }
         }

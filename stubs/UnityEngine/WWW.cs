@@ -1,5 +1,5 @@
 // Stand-in for Unity's WWW: a real HTTP request through .NET's HttpClient, made at once so that runs
-// repeat; a texture is a blank placeholder. HttpClient follows the http_proxy setting.
+// repeat; a texture is a blank placeholder. HttpClient follows the http_proxy and https_proxy settings.
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
