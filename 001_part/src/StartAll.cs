@@ -1,7 +1,5 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
-using UnityScript.Lang;
 
 [Serializable]
 public class StartAll : MonoBehaviour
@@ -226,24 +224,13 @@ public class StartAll : MonoBehaviour
     /// </summary>
     public void OnGUI()
 	{
-		StartAll startAll = this;
 		// The blue component is above 1. GUI.color multiplies the GUI colors and is not clamped
 		// here.
 		GUI.color = new Color(0.3f, 0.7f, 10.4f,1);
-		GUI.Box(new Rect(5f, 5f, (float)(Screen.width - 10), 50f), (Texture)null);
-		object arg = RuntimeServices.op_Addition("TIME       ", PELIAIKA);
-		UnityRuntimeServices.Invoke(typeof(GUI), "Label", new object[2]
-		{
-			new Rect(20f, 10f, 100f, 30f),
-		    arg
-		}, typeof(MonoBehaviour));
-		arg = RuntimeServices.op_Addition("SCORE    ", PISTEET);
-		UnityRuntimeServices.Invoke(typeof(GUI), "Label", new object[2]
-		{
-			new Rect(20f, 30f, 100f, 30f),
-			arg
-		}, typeof(MonoBehaviour));
-		if (GUI.Button(new Rect((float)((double)Screen.width / 2.0 - 50.0), 20f, 100f, 20f), " MENU ")) {
+		GUI.Box(new Rect(5f, 5f, Screen.width - 10, 50f), (Texture)null);
+		GUI.Label(new Rect(20f, 10f, 100f, 30f), "TIME       " + PELIAIKA);
+		GUI.Label(new Rect(20f, 30f, 100f, 30f), "SCORE    " + PISTEET);
+		if (GUI.Button(new Rect(Screen.width / 2f - 50f, 20f, 100f, 20f), " MENU ")) {
             // The menu only pauses a running level. timeScale 0 freezes Update's countdown, which
             // is scaled by Time.deltaTime. oldPeliTila records 1 so that BACK can resume.
             if (PeliTila == 1) {
@@ -256,7 +243,7 @@ public class StartAll : MonoBehaviour
 		// gap.
 		if (LevelNo > 0)
 		{
-			GUI.Label(new Rect((float)(Screen.width - 150), 20f, 150f, 40f), RuntimeServices.op_Addition(RuntimeServices.op_Addition("LEVEL ", LevelNo), " KEY:  ") + avaimet[LevelNo]);
+			GUI.Label(new Rect(Screen.width - 150, 20f, 150f, 40f), "LEVEL " + LevelNo + " KEY:  " + avaimet[LevelNo]);
 		}
 		if (PeliTila != 1)
 		{
@@ -270,7 +257,7 @@ public class StartAll : MonoBehaviour
 						// Level 0 is a placeholder. GO in state 5 increments it, so a new game
 						// starts at level 1.
 						LevelNo = 0;
-						startAll.CleanLevel();
+						CleanLevel();
 						PELIAIKA = 30;
 						PISTEET = 0;
 						PeliTila = 5;
@@ -337,7 +324,7 @@ public class StartAll : MonoBehaviour
 				{
 					// PeliTila 8 keeps LevelNo as chosen here, whereas state 5 increments it. That
 					// is why key entry goes through 8 and not 5.
-					startAll.CleanLevel();
+					CleanLevel();
 					PELIAIKA = 30;
 					PISTEET = 0;
 					PeliTila = 8;
@@ -355,7 +342,7 @@ public class StartAll : MonoBehaviour
 			if (PeliTila == 8)
 			{
 				Time.timeScale =1;
-				startAll.CleanLevel();
+				CleanLevel();
 				if (GUI.Button(new Rect(Screen.width / 2 - 40, Screen.height / 2 - 50, 80, 40), "GO !!"))
 				{
 					PISTEET = 0;
@@ -370,7 +357,7 @@ public class StartAll : MonoBehaviour
 			if (PeliTila == 5)
 			{
 				Time.timeScale =1;
-				startAll.CleanLevel();
+				CleanLevel();
 				if (GUI.Button(new Rect(Screen.width / 2 - 40, Screen.height / 2 - 50, 80, 40), "GO !!"))
 				{
 					PISTEET = 0;
@@ -384,7 +371,7 @@ public class StartAll : MonoBehaviour
 			// outside.
 			if (PeliTila == 6)
 			{
-				startAll.CleanLevel();
+				CleanLevel();
 				// After the last counted level, the thank-you button restarts at level 1 with the
 				// score reset. Any other level carries over the remaining seconds.
 				if (LevelNo == LevelCount)
@@ -438,230 +425,159 @@ public class StartAll : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The parameter hides the static LevelNo, and the boxed value is compared with each number
-	/// through Boo's RuntimeServices.EqualityOperator. Every level prefab is placed at the same
-	/// fixed position. A value outside 1..70 spawns no level, but the cannon is still spawned.
+	/// The parameter hides the static LevelNo. Every level prefab is placed at the same fixed
+	/// position. A value outside 1..70 spawns no level, but the cannon is still spawned.
 	/// </summary>
-	public void StartLevel(object LevelNo)
+	public void StartLevel(int LevelNo)
 	{
-		object obj;
-		if (RuntimeServices.EqualityOperator(LevelNo, 1))
-			 obj = UnityEngine.Object.Instantiate(pfLevel1, new Vector3(0.279f, 0.85f, 6.3f * - 1), Quaternion.identity);
-		object obj2;
-		if (RuntimeServices.EqualityOperator(LevelNo, 2))
-			 obj2 = UnityEngine.Object.Instantiate(pfLevel2, new Vector3(0.279f, 0.85f, 6.3f * - 1), Quaternion.identity);
-		object obj3;
-		if (RuntimeServices.EqualityOperator(LevelNo, 3))
-			obj3 = UnityEngine.Object.Instantiate(pfLevel3, new Vector3(0.279f, 0.85f, 6.3f * - 1), Quaternion.identity);
-		object obj4;
-		if (RuntimeServices.EqualityOperator(LevelNo, 4))
-			obj4 = UnityEngine.Object.Instantiate(pfLevel4, new Vector3(0.279f, 0.85f, 6.3f * - 1), Quaternion.identity);
-		object obj5;
-		if (RuntimeServices.EqualityOperator(LevelNo, 5))
-			obj5 = UnityEngine.Object.Instantiate(pfLevel5, new Vector3(0.279f, 0.85f, 6.3f * - 1), Quaternion.identity);
-		object obj6;
-		if (RuntimeServices.EqualityOperator(LevelNo, 6))
-			obj6 = UnityEngine.Object.Instantiate(pfLevel6, new Vector3(0.279f, 0.85f, 6.3f * - 1), Quaternion.identity);
-		object obj7;
-		if (RuntimeServices.EqualityOperator(LevelNo, 7))
-			obj7 = UnityEngine.Object.Instantiate(pfLevel7, new Vector3(0.279f, 0.85f, 6.3f * - 1), Quaternion.identity);
-		object obj8;
-		if (RuntimeServices.EqualityOperator(LevelNo, 8))
-			obj8 = UnityEngine.Object.Instantiate(pfLevel8, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
-		object obj9;
-		if (RuntimeServices.EqualityOperator(LevelNo, 9))
-			obj9 = UnityEngine.Object.Instantiate(pfLevel9, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
-		object obj10;
-		if (RuntimeServices.EqualityOperator(LevelNo, 10))
-			obj10 = UnityEngine.Object.Instantiate(pfLevel10, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
-		object obj11;
-		if (RuntimeServices.EqualityOperator(LevelNo, 11))
-			obj11 = UnityEngine.Object.Instantiate(pfLevel11, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
-		object obj12;
-		if (RuntimeServices.EqualityOperator(LevelNo, 12))
-			obj12 = UnityEngine.Object.Instantiate(pfLevel12, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
-		object obj13;
-		if (RuntimeServices.EqualityOperator(LevelNo, 13))
-			obj13 = UnityEngine.Object.Instantiate(pfLevel13, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
-		object obj14;
-		if (RuntimeServices.EqualityOperator(LevelNo, 14))
-			obj14 = UnityEngine.Object.Instantiate(pfLevel14, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
-		object obj15;
-		if (RuntimeServices.EqualityOperator(LevelNo, 15))
-			obj15 = UnityEngine.Object.Instantiate(pfLevel15, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
-		object obj16;
-		if (RuntimeServices.EqualityOperator(LevelNo, 16))
-			obj16 = UnityEngine.Object.Instantiate(pfLevel16, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
-		object obj17;
-		if (RuntimeServices.EqualityOperator(LevelNo, 17))
-			obj17 = UnityEngine.Object.Instantiate(pfLevel17, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
-		object obj18;
-		if (RuntimeServices.EqualityOperator(LevelNo, 18))
-			obj18 = UnityEngine.Object.Instantiate(pfLevel18, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
-		object obj19;
-		if (RuntimeServices.EqualityOperator(LevelNo, 19))
-			obj19 = UnityEngine.Object.Instantiate(pfLevel19, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
-		object obj20;
-		if (RuntimeServices.EqualityOperator(LevelNo, 20))
-			obj20 = UnityEngine.Object.Instantiate(pfLevel20, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
-		object obj21;
-		if (RuntimeServices.EqualityOperator(LevelNo, 21))
-			obj21 = UnityEngine.Object.Instantiate(pfLevel21, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
-		object obj22;
-		if (RuntimeServices.EqualityOperator(LevelNo, 22))
-			obj22 = UnityEngine.Object.Instantiate(pfLevel22, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
-		object obj23;
-		if (RuntimeServices.EqualityOperator(LevelNo, 23))
-			obj23 = UnityEngine.Object.Instantiate(pfLevel23, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
-		object obj24;
-		if (RuntimeServices.EqualityOperator(LevelNo, 24))
-			obj24 = UnityEngine.Object.Instantiate(pfLevel24, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
-		object obj25;
-		if (RuntimeServices.EqualityOperator(LevelNo, 25))
-			obj25 = UnityEngine.Object.Instantiate(pfLevel25, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
-		object obj26;
-		if (RuntimeServices.EqualityOperator(LevelNo, 26))
-			obj26 = UnityEngine.Object.Instantiate(pfLevel26, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
-		object obj27;
-		if (RuntimeServices.EqualityOperator(LevelNo, 27))
-			obj27 = UnityEngine.Object.Instantiate(pfLevel27, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
-		object obj28;
-		if (RuntimeServices.EqualityOperator(LevelNo, 28))
-			obj28 = UnityEngine.Object.Instantiate(pfLevel28, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
-		object obj29;
-		if (RuntimeServices.EqualityOperator(LevelNo, 29))
-			obj29 = UnityEngine.Object.Instantiate(pfLevel29, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
-		object obj30;
-		if (RuntimeServices.EqualityOperator(LevelNo, 30))
-			obj30 = UnityEngine.Object.Instantiate(pfLevel30, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
-		object obj31;
-		if (RuntimeServices.EqualityOperator(LevelNo, 31))
-			obj31 = UnityEngine.Object.Instantiate(pfLevel31, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
-		object obj32;
-		if (RuntimeServices.EqualityOperator(LevelNo, 32))
-			obj32 = UnityEngine.Object.Instantiate(pfLevel32, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
-		object obj33;
-		if (RuntimeServices.EqualityOperator(LevelNo, 33))
-			obj33 = UnityEngine.Object.Instantiate(pfLevel33, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
-		object obj34;
-		if (RuntimeServices.EqualityOperator(LevelNo, 34))
-			obj34 = UnityEngine.Object.Instantiate(pfLevel34, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
-		object obj35;
-		if (RuntimeServices.EqualityOperator(LevelNo, 35))
-			obj35 = UnityEngine.Object.Instantiate(pfLevel35, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
-		object obj36;
-		if (RuntimeServices.EqualityOperator(LevelNo, 36))
-			obj36 = UnityEngine.Object.Instantiate(pfLevel36, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
-		object obj37;
-		if (RuntimeServices.EqualityOperator(LevelNo, 37))
-			obj37 = UnityEngine.Object.Instantiate(pfLevel37, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
-		object obj38;
-		if (RuntimeServices.EqualityOperator(LevelNo, 38))
-			obj38 = UnityEngine.Object.Instantiate(pfLevel38, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
-		object obj39;
-		if (RuntimeServices.EqualityOperator(LevelNo, 39))
-			obj39 = UnityEngine.Object.Instantiate(pfLevel39, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
-		object obj40;
-		if (RuntimeServices.EqualityOperator(LevelNo, 40))
-			obj40 = UnityEngine.Object.Instantiate(pfLevel40, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
-		object obj41;
-		if (RuntimeServices.EqualityOperator(LevelNo, 41))
-			obj41 = UnityEngine.Object.Instantiate(pfLevel41, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
-		object obj42;
-		if (RuntimeServices.EqualityOperator(LevelNo, 42))
-			obj42 = UnityEngine.Object.Instantiate(pfLevel42, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
-		object obj43;
-		if (RuntimeServices.EqualityOperator(LevelNo, 43))
-			obj43 = UnityEngine.Object.Instantiate(pfLevel43, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
-		object obj44;
-		if (RuntimeServices.EqualityOperator(LevelNo, 44))
-			obj44 = UnityEngine.Object.Instantiate(pfLevel44, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
-		object obj45;
-		if (RuntimeServices.EqualityOperator(LevelNo, 45))
-			obj45 = UnityEngine.Object.Instantiate(pfLevel45, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
-		object obj46;
-		if (RuntimeServices.EqualityOperator(LevelNo, 46))
-			obj46 = UnityEngine.Object.Instantiate(pfLevel46, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
-		object obj47;
-		if (RuntimeServices.EqualityOperator(LevelNo, 47))
-			obj47 = UnityEngine.Object.Instantiate(pfLevel47, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
-		object obj48;
-		if (RuntimeServices.EqualityOperator(LevelNo, 48))
-			obj48 = UnityEngine.Object.Instantiate(pfLevel48, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
-		object obj49;
-		if (RuntimeServices.EqualityOperator(LevelNo, 49))
-			obj49 = UnityEngine.Object.Instantiate(pfLevel49, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
-		object obj50;
-		if (RuntimeServices.EqualityOperator(LevelNo, 50))
-			obj50 = UnityEngine.Object.Instantiate(pfLevel50, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
-		object obj51;
-		if (RuntimeServices.EqualityOperator(LevelNo, 51))
-			obj51 = UnityEngine.Object.Instantiate(pfLevel51, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
-		object obj52;
-		if (RuntimeServices.EqualityOperator(LevelNo, 52))
-			obj52 = UnityEngine.Object.Instantiate(pfLevel52, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
-		object obj53;
-		if (RuntimeServices.EqualityOperator(LevelNo, 53))
-			obj53 = UnityEngine.Object.Instantiate(pfLevel53, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
-		object obj54;
-		if (RuntimeServices.EqualityOperator(LevelNo, 54))
-			obj54 = UnityEngine.Object.Instantiate(pfLevel54, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
-		object obj55;
-		if (RuntimeServices.EqualityOperator(LevelNo, 55))
-			obj55 = UnityEngine.Object.Instantiate(pfLevel55, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
-		object obj56;
-		if (RuntimeServices.EqualityOperator(LevelNo, 56))
-			obj56 = UnityEngine.Object.Instantiate(pfLevel56, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
-		object obj57;
-		if (RuntimeServices.EqualityOperator(LevelNo, 57))
-			obj57 = UnityEngine.Object.Instantiate(pfLevel57, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
-		object obj58;
-		if (RuntimeServices.EqualityOperator(LevelNo, 58))
-			obj58 = UnityEngine.Object.Instantiate(pfLevel58, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
-		object obj59;
-		if (RuntimeServices.EqualityOperator(LevelNo, 59))
-			obj59 = UnityEngine.Object.Instantiate(pfLevel59, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
-		object obj60;
-		if (RuntimeServices.EqualityOperator(LevelNo, 60))
-			obj60 = UnityEngine.Object.Instantiate(pfLevel60, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
-		object obj61;
-		if (RuntimeServices.EqualityOperator(LevelNo, 61))
-			obj61 = UnityEngine.Object.Instantiate(pfLevel61, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
-		object obj62;
-		if (RuntimeServices.EqualityOperator(LevelNo, 62))
-			obj62 = UnityEngine.Object.Instantiate(pfLevel62, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
-		object obj63;
-		if (RuntimeServices.EqualityOperator(LevelNo, 63))
-			obj63 = UnityEngine.Object.Instantiate(pfLevel63, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
-		object obj64;
-		if (RuntimeServices.EqualityOperator(LevelNo, 64))
-			obj64 = UnityEngine.Object.Instantiate(pfLevel64, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
-		object obj65;
-		if (RuntimeServices.EqualityOperator(LevelNo, 65))
-			obj65 = UnityEngine.Object.Instantiate(pfLevel65, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
-		object obj66;
-		if (RuntimeServices.EqualityOperator(LevelNo, 66))
-			obj66 = UnityEngine.Object.Instantiate(pfLevel66, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
-		object obj67;
-		if (RuntimeServices.EqualityOperator(LevelNo, 67))
-			obj67 = UnityEngine.Object.Instantiate(pfLevel67, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
-		object obj68;
-		if (RuntimeServices.EqualityOperator(LevelNo, 68))
-			obj68 = UnityEngine.Object.Instantiate(pfLevel68, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
-		object obj69;
-		if (RuntimeServices.EqualityOperator(LevelNo, 69))
-			obj69 = UnityEngine.Object.Instantiate(pfLevel69, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
-		object obj70;
-		if (RuntimeServices.EqualityOperator(LevelNo, 70))
-			obj70 = UnityEngine.Object.Instantiate(pfLevel70, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
+		if (LevelNo == 1)
+			Instantiate(pfLevel1, new Vector3(0.279f, 0.85f, 6.3f * - 1), Quaternion.identity);
+		if (LevelNo == 2)
+			Instantiate(pfLevel2, new Vector3(0.279f, 0.85f, 6.3f * - 1), Quaternion.identity);
+		if (LevelNo == 3)
+			Instantiate(pfLevel3, new Vector3(0.279f, 0.85f, 6.3f * - 1), Quaternion.identity);
+		if (LevelNo == 4)
+			Instantiate(pfLevel4, new Vector3(0.279f, 0.85f, 6.3f * - 1), Quaternion.identity);
+		if (LevelNo == 5)
+			Instantiate(pfLevel5, new Vector3(0.279f, 0.85f, 6.3f * - 1), Quaternion.identity);
+		if (LevelNo == 6)
+			Instantiate(pfLevel6, new Vector3(0.279f, 0.85f, 6.3f * - 1), Quaternion.identity);
+		if (LevelNo == 7)
+			Instantiate(pfLevel7, new Vector3(0.279f, 0.85f, 6.3f * - 1), Quaternion.identity);
+		if (LevelNo == 8)
+			Instantiate(pfLevel8, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
+		if (LevelNo == 9)
+			Instantiate(pfLevel9, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
+		if (LevelNo == 10)
+			Instantiate(pfLevel10, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
+		if (LevelNo == 11)
+			Instantiate(pfLevel11, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
+		if (LevelNo == 12)
+			Instantiate(pfLevel12, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
+		if (LevelNo == 13)
+			Instantiate(pfLevel13, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
+		if (LevelNo == 14)
+			Instantiate(pfLevel14, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
+		if (LevelNo == 15)
+			Instantiate(pfLevel15, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
+		if (LevelNo == 16)
+			Instantiate(pfLevel16, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
+		if (LevelNo == 17)
+			Instantiate(pfLevel17, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
+		if (LevelNo == 18)
+			Instantiate(pfLevel18, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
+		if (LevelNo == 19)
+			Instantiate(pfLevel19, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
+		if (LevelNo == 20)
+			Instantiate(pfLevel20, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
+		if (LevelNo == 21)
+			Instantiate(pfLevel21, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
+		if (LevelNo == 22)
+			Instantiate(pfLevel22, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
+		if (LevelNo == 23)
+			Instantiate(pfLevel23, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
+		if (LevelNo == 24)
+			Instantiate(pfLevel24, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
+		if (LevelNo == 25)
+			Instantiate(pfLevel25, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
+		if (LevelNo == 26)
+			Instantiate(pfLevel26, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
+		if (LevelNo == 27)
+			Instantiate(pfLevel27, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
+		if (LevelNo == 28)
+			Instantiate(pfLevel28, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
+		if (LevelNo == 29)
+			Instantiate(pfLevel29, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
+		if (LevelNo == 30)
+			Instantiate(pfLevel30, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
+		if (LevelNo == 31)
+			Instantiate(pfLevel31, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
+		if (LevelNo == 32)
+			Instantiate(pfLevel32, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
+		if (LevelNo == 33)
+			Instantiate(pfLevel33, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
+		if (LevelNo == 34)
+			Instantiate(pfLevel34, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
+		if (LevelNo == 35)
+			Instantiate(pfLevel35, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
+		if (LevelNo == 36)
+			Instantiate(pfLevel36, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
+		if (LevelNo == 37)
+			Instantiate(pfLevel37, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
+		if (LevelNo == 38)
+			Instantiate(pfLevel38, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
+		if (LevelNo == 39)
+			Instantiate(pfLevel39, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
+		if (LevelNo == 40)
+			Instantiate(pfLevel40, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
+		if (LevelNo == 41)
+			Instantiate(pfLevel41, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
+		if (LevelNo == 42)
+			Instantiate(pfLevel42, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
+		if (LevelNo == 43)
+			Instantiate(pfLevel43, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
+		if (LevelNo == 44)
+			Instantiate(pfLevel44, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
+		if (LevelNo == 45)
+			Instantiate(pfLevel45, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
+		if (LevelNo == 46)
+			Instantiate(pfLevel46, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
+		if (LevelNo == 47)
+			Instantiate(pfLevel47, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
+		if (LevelNo == 48)
+			Instantiate(pfLevel48, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
+		if (LevelNo == 49)
+			Instantiate(pfLevel49, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
+		if (LevelNo == 50)
+			Instantiate(pfLevel50, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
+		if (LevelNo == 51)
+			Instantiate(pfLevel51, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
+		if (LevelNo == 52)
+			Instantiate(pfLevel52, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
+		if (LevelNo == 53)
+			Instantiate(pfLevel53, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
+		if (LevelNo == 54)
+			Instantiate(pfLevel54, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
+		if (LevelNo == 55)
+			Instantiate(pfLevel55, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
+		if (LevelNo == 56)
+			Instantiate(pfLevel56, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
+		if (LevelNo == 57)
+			Instantiate(pfLevel57, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
+		if (LevelNo == 58)
+			Instantiate(pfLevel58, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
+		if (LevelNo == 59)
+			Instantiate(pfLevel59, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
+		if (LevelNo == 60)
+			Instantiate(pfLevel60, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
+		if (LevelNo == 61)
+			Instantiate(pfLevel61, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
+		if (LevelNo == 62)
+			Instantiate(pfLevel62, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
+		if (LevelNo == 63)
+			Instantiate(pfLevel63, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
+		if (LevelNo == 64)
+			Instantiate(pfLevel64, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
+		if (LevelNo == 65)
+			Instantiate(pfLevel65, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
+		if (LevelNo == 66)
+			Instantiate(pfLevel66, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
+		if (LevelNo == 67)
+			Instantiate(pfLevel67, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
+		if (LevelNo == 68)
+			Instantiate(pfLevel68, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
+		if (LevelNo == 69)
+			Instantiate(pfLevel69, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
+		if (LevelNo == 70)
+			Instantiate(pfLevel70, new Vector3(0.279f, 0.85f, 6.3f * -1), Quaternion.identity);
 		// This needs an active object named "CannonSpawn" to already be in the scene, such as one
 		// inside the level just instantiated. GameObject.Find returns null otherwise, and
 		// .transform then throws before Running is set, so the spawn would be retried every frame.
-		object obj71 = UnityEngine.Object.Instantiate(pfCannon, GameObject.Find("CannonSpawn").transform.position, Quaternion.identity);
+		Instantiate(pfCannon, GameObject.Find("CannonSpawn").transform.position, Quaternion.identity);
 		// Running is set before the ghost is spawned. If the ghost lookup throws, the level and
 		// cannon are not spawned again.
 		Running = 1;
-		UnityEngine.Object.Instantiate(pfGhost, GameObject.Find("CannonSpawn").transform.position, Quaternion.identity);
+		Instantiate(pfGhost, GameObject.Find("CannonSpawn").transform.position, Quaternion.identity);
 	}
 
 	/// <summary>
@@ -671,13 +587,9 @@ public class StartAll : MonoBehaviour
 	/// </summary>
 	public void CleanLevel()
 	{
-		UnityEngine.Object.DestroyObject(GameObject.FindWithTag("Leveli"));
-		UnityEngine.Object.DestroyObject(GameObject.FindWithTag("CannonTag"));
-		UnityEngine.Object.DestroyObject(GameObject.FindWithTag("Frag"));
-		UnityEngine.Object.DestroyObject(GameObject.FindWithTag("CannonBall"));
-	}
-
-	public void Main()
-	{
+		DestroyObject(GameObject.FindWithTag("Leveli"));
+		DestroyObject(GameObject.FindWithTag("CannonTag"));
+		DestroyObject(GameObject.FindWithTag("Frag"));
+		DestroyObject(GameObject.FindWithTag("CannonBall"));
 	}
 }
