@@ -25,11 +25,8 @@ public class AjastettuDestroy : MonoBehaviour
 		if (detachChildren)
 		{
 			// Children detached here survive the destroy.
-			base.transform.DetachChildren();
+			transform.DetachChildren();
 		}
-		UnityEngine.Object.DestroyObject(base.gameObject);
+		DestroyObject(gameObject);
 	}
-
-	public void Main()
-	{}
 }

@@ -58,18 +58,17 @@ public class CannonControll : MonoBehaviour
 			if (LoadingCannon == 1 && CannonPower < 200)
 			{
 				// int plus float, truncated back to int, adds 3 per step: 0, 3, 6 … 198, 201. So
-				// power tops out at 201. The checked context throws on overflow.
-				CannonPower = checked((int)(CannonPower + 3.2f));
+				// power tops out at 201.
+				CannonPower = (int)(CannonPower + 3.2f);
 			}
-			CharacterController characterController = (CharacterController)GetComponent(typeof(CharacterController));
 			transform.Rotate(Input.GetAxis("Horizontal"), 0f, 0f);
 			// Firing holds a boxed int. It is null until the first release, which compares unequal
 			// to 1.
 			if (object.Equals(Firing, 1))
 			{
-				Transform cannonBall = (Transform)UnityEngine.Object.Instantiate(pfCannonBall, GameObject.Find("BulletSpawn").transform.position, Quaternion.identity);
+				Transform cannonBall = (Transform)Instantiate(pfCannonBall, GameObject.Find("BulletSpawn").transform.position, Quaternion.identity);
 				Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
-				RaycastHit raycastHit = default(RaycastHit);
+				RaycastHit raycastHit;
 				// The aim point is moved into the x = 0 plane, and only points within 200 units
 				// count.
 				if (Physics.Raycast(ray, out raycastHit, 200f))
@@ -93,7 +92,7 @@ public class CannonControll : MonoBehaviour
 			{
 				if (StartAll.PeliTila == 1)
 				{
-					StartAll.PISTEET = checked(StartAll.PISTEET + 80);
+					StartAll.PISTEET += 80;
 				}
 				oldKohdeLuku = KohdeLuku;
 			}
@@ -113,11 +112,8 @@ public class CannonControll : MonoBehaviour
 			{
 				Firing = 1;
 				// Each release costs 10 points, even if a target is hit afterwards.
-				StartAll.PISTEET = checked(StartAll.PISTEET - 10);
+				StartAll.PISTEET -= 10;
 			}
 		}
 	}
-
-	public void Main()
-	{}
 }

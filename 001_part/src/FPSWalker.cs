@@ -40,12 +40,9 @@ public class FPSWalker : MonoBehaviour
 		// Gravity adds up every step: 20 × 0.02 takes 0.4 off y per step. A jump sets y to 8
 		// first.
 		moveDirection.y = moveDirection.y - gravity * Time.deltaTime;
-		CharacterController controller = (CharacterController)GetComponent(typeof(CharacterController));
+		CharacterController controller = GetComponent<CharacterController>();
 		CollisionFlags collisionFlags = controller.Move(moveDirection * Time.deltaTime);
 		// This decides whether the next step takes input.
 		grounded = ((collisionFlags & CollisionFlags.Below) != 0);
 	}
-
-	public void Main()
-	{}
 }

@@ -4,9 +4,6 @@ using UnityEngine;
 [Serializable]
 public class FragHit : MonoBehaviour
 {
-	public FragHit()
-	{}
-
 	public void Update()
 	{}
 
@@ -18,11 +15,11 @@ public class FragHit : MonoBehaviour
 			// Untagged at once: the destroyed target stays until the end of the frame, and the
 			// lookup below must not find it.
 			hit.gameObject.tag = "Untagged";
-			UnityEngine.Object.DestroyObject(hit.gameObject);
+			DestroyObject(hit.gameObject);
 		}
 		if (hit.gameObject.tag == "Wall")
 		{
-			UnityEngine.Object.DestroyObject(base.gameObject);
+			DestroyObject(gameObject);
 		}
 		// No object tagged Kohde left sets PeliTila to 6.
 		if (StartAll.PeliTila == 1)
@@ -34,7 +31,4 @@ public class FragHit : MonoBehaviour
 			}
 		}
 	}
-
-	public void Main()
-	{}
 }

@@ -21,7 +21,4 @@ public class LiikutaKameraa : MonoBehaviour
 		float moveZ = Input.GetAxis("Vertical") * Time.deltaTime * speed;
 		transform.Translate(0f, moveY, moveZ);
 	}
-
-	public void Main()
-	{}
 }

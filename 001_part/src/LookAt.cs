@@ -8,15 +8,9 @@ public class LookAt : MonoBehaviour
 
 	public object tempo1;
 
-	public LookAt()
-	{}
-
 	public void Update()
 	{
 		// Each frame stores a boxed int 2 in tempo1. Rotation is never changed here.
 		tempo1 = 2;
 	}
-
-	public void Main()
-	{}
 }

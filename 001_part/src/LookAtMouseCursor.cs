@@ -14,7 +14,7 @@ public class LookAtMouseCursor : MonoBehaviour
 	public void Update()
 	{
 		Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
-		RaycastHit raycastHit = default(RaycastHit);
+		RaycastHit raycastHit;
 		// When the ray hits nothing within 200 units, the previous rotation is kept.
 		if (Physics.Raycast(ray, out raycastHit, 200f))
 		{
@@ -26,7 +26,4 @@ public class LookAtMouseCursor : MonoBehaviour
 			transform.LookAt(raycastHit.point);
 		}
 	}
-
-	public void Main()
-	{}
 }

@@ -4,15 +4,9 @@ using UnityEngine;
 [Serializable]
 public class RotateKohde : MonoBehaviour
 {
-	public RotateKohde()
-	{}
-
 	public void Update()
 	{
 		// Turns 60 degrees per second about local up, one full turn every 6 seconds.
 		transform.Rotate(Vector3.up * 60 * Time.deltaTime);
 	}
-
-	public void Main()
-	{}
 }

@@ -33,23 +33,20 @@ public class SmoothFollow : MonoBehaviour
 		// target leaves the camera where it is.
 		float wantedRotationAngle = target.eulerAngles.y;
 		float wantedHeight = target.position.y + height;
-		float currentRotationAngle = base.transform.eulerAngles.y;
-		float currentHeight = base.transform.position.y;
+		float currentRotationAngle = transform.eulerAngles.y;
+		float currentHeight = transform.position.y;
 		// LerpAngle takes the short way across 0/360. With damping 3 at 0.02 s per frame, 6% of
 		// the remaining gap closes each frame.
 		currentRotationAngle = Mathf.LerpAngle(currentRotationAngle, wantedRotationAngle, rotationDamping * Time.deltaTime);
 		currentHeight = Mathf.Lerp(currentHeight, wantedHeight, heightDamping * Time.deltaTime);
 		Quaternion rotation = Quaternion.Euler(0f, currentRotationAngle, 0f);
-		// Starts at the target, then steps back along its yaw only. The height from line 41 then
-		// replaces y.
-		base.transform.position = target.position;
-		base.transform.position -= rotation * Vector3.forward * distance;
-		Vector3 position = base.transform.position;
+		// Starts at the target, then steps back along its yaw only. The damped height from above
+		// then replaces y.
+		transform.position = target.position;
+		transform.position -= rotation * Vector3.forward * distance;
+		Vector3 position = transform.position;
 		position.y = currentHeight;
-		base.transform.position = position;
-		base.transform.LookAt(target);
+		transform.position = position;
+		transform.LookAt(target);
 	}
-
-	public void Main()
-	{}
 }

@@ -9,12 +9,6 @@ public class SmoothLookAt : MonoBehaviour
 	/// </summary>
 	public GameObject myGameObject;
 
-	public SmoothLookAt()
-	{}
-
 	public void Update()
-	{}
-
-	public void Main()
 	{}
 }

@@ -33,24 +33,21 @@ public class SmoothLookAt2 : MonoBehaviour
 			Vector3 position2 = target.position;
 			position2.z = z;
 			target.position = position2;
-			rotation = Quaternion.LookRotation(target.position - base.transform.position);
-			base.transform.rotation = Quaternion.Slerp(base.transform.rotation, rotation, Time.deltaTime * damping);
+			rotation = Quaternion.LookRotation(target.position - transform.position);
+			transform.rotation = Quaternion.Slerp(transform.rotation, rotation, Time.deltaTime * damping);
 		}
 		else
 		{
-			base.transform.LookAt(target);
+			transform.LookAt(target);
 		}
 	}
 
 	public void Start()
 	{
-		if (base.rigidbody)
+		if (rigidbody)
 		{
 			// Stops physics from turning the body against the rotation set here.
-			base.rigidbody.freezeRotation = true;
+			rigidbody.freezeRotation = true;
 		}
 	}
-
-	public void Main()
-	{}
 }

@@ -4,18 +4,11 @@ using UnityEngine;
 [Serializable]
 public class SpringControll : MonoBehaviour
 {
-	public SpringControll()
-	{}
-
 	public void Update()
 	{
-		float compression = 0f;
 		float maxPower = 200f;
 		// int divided by float stays fractional. Power 0 gives z 1.65 and power 200 gives z 0.65.
-		compression = CannonControll.CannonPower / maxPower;
+		float compression = CannonControll.CannonPower / maxPower;
 		transform.localPosition = new Vector3(0f, 0f, 1.65f - compression);
 	}
-
-	public void Main()
-	{}
 }

@@ -390,6 +390,4 @@ public class Tuhoaminenjafragmentit : MonoBehaviour
 		// have been applied. Fragments are separate objects and remain afterwards.
 		DestroyObject(gameObject);
 	}
-	
-	public void Main() {}
 }

@@ -108,7 +108,6 @@ namespace UnityEngine
         public GameObject gameObject { get { return owner; } }
         public Transform transform { get { return owner.transform; } }
         public Rigidbody rigidbody { get { return owner.rigidbody; } }
-        public Component GetComponent(Type type) { return owner.GetComponent(type); }
         public T GetComponent<T>() where T : Component { return owner.GetComponent<T>(); }
         public T[] GetComponents<T>() where T : Component { return owner.GetComponents<T>(); }
     }
