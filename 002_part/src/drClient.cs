@@ -6,7 +6,6 @@ using System.Collections;
 using System.Collections.Generic;
 
 using System;
-using dr = drDataStore;
 using drRoutines = drDataStore.drWebRequestRoutines;
 
 public class drClient : MonoBehaviour
@@ -264,7 +263,7 @@ public class drClient : MonoBehaviour
     {
         bool error = false;
 
-        WWW www = new WWW("https://api.example/api/ip/resolve/hostname/masterserver.example");
+        WWW www = new WWW(apiUrl + "ip/resolve/hostname/masterserver.example");
 
         yield return www;
         if (www.error != null)
@@ -277,7 +276,7 @@ public class drClient : MonoBehaviour
             this.masterServerIP = www.data;
         }
 
-        www = new WWW("https://api.example/api/ip/resolve/hostname/facilitator.example");
+        www = new WWW(apiUrl + "ip/resolve/hostname/facilitator.example");
 
         yield return www;
         if (www.error != null)
@@ -290,7 +289,7 @@ public class drClient : MonoBehaviour
             this.natFacilitatorIP = www.data;
         }
 
-        www = new WWW("https://api.example/api/ip/resolve/hostname/connectiontester.example");
+        www = new WWW(apiUrl + "ip/resolve/hostname/connectiontester.example");
 
         yield return www;
         if (www.error != null)

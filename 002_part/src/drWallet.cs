@@ -43,16 +43,16 @@ public class drWallet : IdrData {
 	private IEnumerator DebitCoroutine(int amount) {
 		yield return drClient.Token.Generate();
 		
-		drWWW wallet = new drWWW(drAPI.Call["Debit"]);
-		wallet.Add("_token", drClient.Token.GetToken());
-		wallet.Add("amount", amount);
-		wallet.Add("walletId", this.id);
+		drWWW www = new drWWW(drAPI.Call["Debit"]);
+		www.Add("_token", drClient.Token.GetToken());
+		www.Add("amount", amount);
+		www.Add("walletId", this.id);
 		
-		yield return wallet.Fetch();
+		yield return www.Fetch();
 		
-		if(wallet.isSuccess) {
+		if(www.isSuccess) {
 			// The local balance takes the server's.
-			int newBalance = System.Convert.ToInt32(wallet.result);
+			int newBalance = System.Convert.ToInt32(www.result);
 			
 			balance = newBalance;
 			
@@ -67,15 +67,15 @@ public class drWallet : IdrData {
 	private IEnumerator CreditCoroutine(int amount) {
 		yield return drClient.Token.Generate();
 		
-		drWWW wallet = new drWWW(drAPI.Call["Credit"]);
-		wallet.Add("_token", drClient.Token.GetToken());
-		wallet.Add("amount", amount);
-		wallet.Add("walletId", this.id);
+		drWWW www = new drWWW(drAPI.Call["Credit"]);
+		www.Add("_token", drClient.Token.GetToken());
+		www.Add("amount", amount);
+		www.Add("walletId", this.id);
 		
-		yield return wallet.Fetch();
+		yield return www.Fetch();
 				
-		if(wallet.isSuccess) {
-			int newBalance = System.Convert.ToInt32(wallet.result);
+		if(www.isSuccess) {
+			int newBalance = System.Convert.ToInt32(www.result);
 			
 			balance = newBalance;
 			
@@ -93,16 +93,16 @@ public class drWallet : IdrData {
 	private IEnumerator TransferCoroutine(int amount, int toUserId) {
 		yield return drClient.Token.Generate();
 		
-		drWWW wallet = new drWWW(drAPI.Call["Transfer"]);
-		wallet.Add("_token", drClient.Token.GetToken());
-		wallet.Add("amount", amount);
-		wallet.Add("toUserId", toUserId);
-		wallet.Add("walletId", this.id);
+		drWWW www = new drWWW(drAPI.Call["Transfer"]);
+		www.Add("_token", drClient.Token.GetToken());
+		www.Add("amount", amount);
+		www.Add("toUserId", toUserId);
+		www.Add("walletId", this.id);
 
-		yield return wallet.Fetch();
+		yield return www.Fetch();
 		
-		if(wallet.isSuccess) {
-			int newBalance = System.Convert.ToInt32(wallet.result);
+		if(www.isSuccess) {
+			int newBalance = System.Convert.ToInt32(www.result);
 			
 			// Sets the wallet held by the wallet registry with this id, which need not be this
 			// object.
