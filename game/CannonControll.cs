@@ -1,7 +1,5 @@
-using System;
 using UnityEngine;
 
-[Serializable]
 [RequireComponent(typeof(CharacterController))]
 public class CannonControll : MonoBehaviour
 {

@@ -1,7 +1,5 @@
-using System;
 using UnityEngine;
 
-[Serializable]
 [AddComponentMenu("Camera-Control/Smooth Follow")]
 public class SmoothFollow : MonoBehaviour
 {

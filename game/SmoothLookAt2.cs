@@ -1,7 +1,5 @@
-using System;
 using UnityEngine;
 
-[Serializable]
 [AddComponentMenu("Camera-Control/Smooth Look At")]
 public class SmoothLookAt2 : MonoBehaviour
 {
