@@ -25,6 +25,8 @@ public class FragHit : MonoBehaviour
 			GameObject remainingTarget = GameObject.FindWithTag("Kohde");
 			if (remainingTarget == null)
 			{
+				// The cannon takes its step now, so it counts the target just destroyed before the level ends.
+				GameObject.FindWithTag("CannonTag").GetComponent<CannonControll>().FixedUpdate();
 				StartAll.PeliTila = 6;
 			}
 		}

@@ -160,6 +160,7 @@ public class GameTests
         }
         Assert.Equal(0, Count("Kohde"));
         Assert.Equal(6, StartAll.PeliTila);
+        Assert.Equal(3 * 80 - 3 * 10, StartAll.PISTEET);
         Assert.Contains("[NEXT LEVEL ]", GUI.shown);
         Assert.Equal(0, Count("CannonBall"));
         Press("NEXT LEVEL");
